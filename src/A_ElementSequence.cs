@@ -46,7 +46,7 @@ public class A_ElementSequence : MonoBehaviour
 
         foreach (GameObject go in capsuleElements)
         {
-            ObjectSequence seq = go.GetComponentsInChildren<ObjectSequence>()[1];
+            ObjectSequence seq = go.GetComponentsInChildren<ObjectSequence>(true)[1];
             // Clicked good elements are hidden by deactivating this parent, so only unclicked ones
             // count.
             if (seq.transform.parent.gameObject.activeSelf)

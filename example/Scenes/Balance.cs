@@ -1,0 +1,41 @@
+using System.Linq;
+using EduUtils.Interface;
+using EduUtils.Visual;
+using UnityEngine;
+
+namespace Example
+{
+    public static partial class Scenes
+    {
+        /// <summary>Two plates of a balance; the lighter one, holding fewer items, is the right tap.</summary>
+        public static MainGameScript Balance()
+        {
+            MainCamera();
+            var balance = Make("Balance", sprite: false).With<Balance>();
+            balance.plates = new[]
+            {
+                Plate("LeftPlate", balance.gameObject, -3, 0, 3, 5),
+                Plate("RightPlate", balance.gameObject, 3, 1, 2, 4),
+            };
+            return null;
+        }
+
+        /// <summary>A plate: its highlight first, then arrangements of itemCounts items, one shown.</summary>
+        static ObjectSequence Plate(string name, GameObject parent, float x, int shown, params int[] itemCounts)
+        {
+            var plate = Button(name, parent, x, 0, 3, 2);
+            plate.With<Rigidbody2D>();
+            Make(name + "Highlight", plate).SetActive(false);
+            var sequence = plate.With<ObjectSequence>();
+            sequence.children = itemCounts.Select(count =>
+            {
+                var arrangement = Make(count + "Items", plate, sprite: false);
+                for (int i = 1; i <= count; i++)
+                    Make("Item" + i, arrangement, (i - count / 2f) * 0.5f, 0);
+                return arrangement;
+            }).ToArray();
+            sequence.setCurrentChildIndex(shown);
+            return sequence;
+        }
+    }
+}
