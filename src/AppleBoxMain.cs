@@ -91,6 +91,7 @@ public class AppleBoxMain : MainGameScript
                     // BoxCentered runs.
                     appleBox.canClick = false;
                     canClick = false;
+                    LastAction = -1;
                     asked++;
 
                     if (asked >= toAsk)
