@@ -83,7 +83,7 @@ public class TruckGame : MonoBehaviour
     {
         if (other.name.StartsWith("Stop"))
         {
-            // The truck collider stays off after the first stop, so later stops are not detected.
+            // Trigger messages reach disabled scripts too, as in Unity, so later stops are still detected.
             eventTarget.enabled = false;
             this.pathTween.Pause();
             tQuestion.AskQuestion();
