@@ -148,7 +148,7 @@ namespace DG.Tweening
                 delayElapsed = 0f;
         }
 
-        public void Kill(bool complete = false)
+        internal void Kill(bool complete = false)
         {
             if (killed)
                 return;
@@ -179,6 +179,12 @@ namespace DG.Tweening
 
         protected override void Init() => init();
         protected override void Apply(float easedTime) => apply(easedTime);
+    }
+
+    public static class TweenExtensions
+    {
+        /// <summary>An extension, as in DOTween, so that killing a null tween does nothing.</summary>
+        public static void Kill(this Tween t, bool complete = false) => t?.Kill(complete);
     }
 
     public static class TweenSettingsExtensions
