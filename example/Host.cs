@@ -133,6 +133,8 @@ namespace Example
                 notes.Add("alpha " + Number(sprite.color.a));
             if (t.GetComponent<_2dxFX_GrayScale>() != null)
                 notes.Add("grey");
+            if (t.GetComponent<_2dxFX_DesintegrationFX>() is _2dxFX_DesintegrationFX fx && fx.Desintegration > 0f)
+                notes.Add("dissolved " + Number(fx.Desintegration));
             if (t.GetComponent<Rigidbody2D>() is Rigidbody2D body)
                 notes.Add("mass " + Number(body.mass));
             return notes;
