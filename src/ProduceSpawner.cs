@@ -42,7 +42,7 @@ public class ProduceSpawner : MonoBehaviour
 
         SpawnedProduce.CurrentChild.GetComponent<ObjectSequence>().setCurrentChildIndex(
             produceTypeRandomizer.randomRule.getLastBlock() == 0 ?
-            produceVegetableRandomizer.getRandom(false) : produceFruitsRandomizer.getRandom(false));
+            produceVegetableRandomizer.getRandom() : produceFruitsRandomizer.getRandom());
 
         SpawnedProduce.Init();
 
