@@ -93,8 +93,10 @@ public class EnvironmentallyFriendlyImagesGame : MainGameScript
                 Debug.Log("Clicked good stuff!");
                 Instantiate(starsFX, target.transform.position, transform.rotation);
                 // FirstOrDefault gives null if no animation has the id "PUNCH", so each sequence
-                // needs one.
-                target.GetComponents<DOTweenAnimation>().Where(t => t.id == "PUNCH").FirstOrDefault().DOPlay();
+                // needs one. It is rewound first: a punch already played in this slot would not play again.
+                var punch = target.GetComponents<DOTweenAnimation>().Where(t => t.id == "PUNCH").FirstOrDefault();
+                punch.tween.Rewind();
+                punch.DOPlay();
 
                 // The chosen picture waits one second, then fades out over one second before the
                 // others are collected.
@@ -179,9 +181,9 @@ public class EnvironmentallyFriendlyImagesGame : MainGameScript
             return;
         }
 
-        // The int overload of Random.Range excludes its upper bound, so the last sequence never
-        // holds the friendly picture. With 4 sequences the result is 0..2.
-        int indexOfGood = UnityEngine.Random.Range(0, stuffSequences.Length - 1);
+        // The int overload of Random.Range excludes its upper bound, so any sequence, the last
+        // included, may hold the friendly picture. With 4 sequences the result is 0..3.
+        int indexOfGood = UnityEngine.Random.Range(0, stuffSequences.Length);
         stuffSequences[indexOfGood].setCurrentChildIndex(friendlyStuffRandomnes.getRandom());
 
         // Tweens are matched to sequences by position in this list, so there must be at least as
