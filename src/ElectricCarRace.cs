@@ -165,8 +165,8 @@ public class ElectricCarRace : MainGameScript
         // 2 the count is 4 - 2 + 1 = 3, which is panel child index 2.
         requiredCars = (maxInactiveCars - carsReady) + 1;
 
-        // The int Random.Range excludes the last panel, so the correct answer never appears there.
-        int indexOfFilled = UnityEngine.Random.Range(0, carPanels.Length - 1);
+        // The int Random.Range excludes its upper bound, so any panel, the last too, can hold the answer.
+        int indexOfFilled = UnityEngine.Random.Range(0, carPanels.Length);
         carPanels[indexOfFilled].setCurrentChildIndex(requiredCars - 1);
 
         Randomizer carRandomnes = new Randomizer(carPanels[0].children);
@@ -192,8 +192,9 @@ public class ElectricCarRace : MainGameScript
                 }
             }
 
-            // GetOrAddComponent keeps the component from being duplicated on repeat rounds, but
-            // the handler is subscribed again on every Init call.
+            // GetOrAddComponent keeps the component from being duplicated on repeat rounds, and
+            // the handler is taken off first so it is subscribed once however many rounds run.
+            carPanels[i].gameObject.GetOrAddComponent<SequenceMouseEvent>().MouseEvent -= OnPanelClick;
             carPanels[i].gameObject.GetOrAddComponent<SequenceMouseEvent>().MouseEvent += OnPanelClick;
 
             foreach (var rend in carPanels[i].CurrentChild.GetComponentsInChildren<SpriteRenderer>())
