@@ -93,6 +93,7 @@ public class SpoiltStuffGame : MainGameScript
         // Draws object indices from the prefab's children; its last drawn block also selects the
         // matching definition, so definition order must follow child order.
         stufRandomnes = new Randomizer(stuffPrefab.children);
+        spoiltStuffDefinition.ForEach(d => d.Init());
 
         foreach (GameObject t in buttons)
         {
@@ -288,18 +289,18 @@ public class SpoiltStuffGame : MainGameScript
     }
 
     /// <summary>
-    /// asked is checked before incrementing, so toAsk = 3 plays four objects before die(1).
+    /// asked is incremented before the check, so toAsk = 3 plays three objects before die(1).
     /// </summary>
     private void SpoiltObjectsGame_ParticleSystemDone(ParticleSystemEvent target)
     {
+        asked++;
+
         if(asked >= toAsk)
         {
             Debug.Log("END");
             die(1);
             return;
         }
-
-        asked++;
 
         SpawnStuff();
     }
