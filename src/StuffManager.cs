@@ -168,8 +168,8 @@ public class StuffManager : EduUtils.Interface.MainGameScript {
     int index = currentGroupsIndexes[groupIndex];
 
     // The integer Range excludes its upper bound, so with 4 sequences the correct item lands in
-    // slots 0 to 2 and never in the last slot.
-    int randomPlace = UnityEngine.Random.Range(0, clickableStuffs.Length - 1);
+    // any of the slots 0 to 3.
+    int randomPlace = UnityEngine.Random.Range(0, clickableStuffs.Length);
     var cCounter = 0;
     var askedString = "";
     Randomizer randomizer = null;
