@@ -196,7 +196,8 @@ public class TableShapesGame : MainGameScript {
             yield return new WaitForEndOfFrame();
         }
 
-        // The count goes up only after a round that still spawns, so rounds = 1 plays two rounds.
+        // The count goes up before the check, so rounds = 1 plays one round.
+        roundsDone++;
         if (roundsDone >= rounds) {
             Debug.Log("Game done!");
             die(1);
@@ -204,7 +205,6 @@ public class TableShapesGame : MainGameScript {
         }
 
         yield return new WaitForSeconds(0.5f);
-        roundsDone++;
         SpawnShapes();
     }
 
