@@ -7,8 +7,9 @@ namespace Example
 {
     public static partial class Scenes
     {
-        static readonly string[] ShapeColours = { "Blue", "Yellow", "Purple", "Orange", "Red", "Pink", "Green" };
-        static readonly string[] ShapeForms = { "Triangle", "Square", "Rectangle", "Circle" };
+        // The pieces' colours and forms, in the order of ShapesSoundComposition's phrase lists.
+        static readonly string[] PieceColours = { "Blue", "Yellow", "Purple", "Orange", "Red", "Pink", "Green" };
+        static readonly string[] PieceForms = { "Triangle", "Square", "Rectangle", "Circle" };
 
         /// <summary>A voice names a colour and a form; tap every piece on the table that has both.</summary>
         public static MainGameScript TableShapesGame()
@@ -19,8 +20,6 @@ namespace Example
             game.goodFXClip = Clip("good");
             game.badFXClip = Clip("bad");
             var phrases = game.gameObject.With<ShapesSoundComposition>();
-            phrases.shapesColors = ShapeColours.Select(c => c.ToLower()).ToArray();
-            phrases.shapeForms = ShapeForms.Select(f => f.ToLower() + "s").ToArray();
             game.soundComposition = phrases;
             game.clips = phrases.shapesColors.Concat(phrases.shapeForms).Select(p => Clip(p, 0.6f)).ToArray();
             game.destroyFX = Effect("Sparkle");
@@ -33,10 +32,10 @@ namespace Example
                 .Select(i => Make("TablePoint" + (i + 1), null, (i % 4 - 1.5f) * 3, 2 - i / 4 * 2, sprite: false).transform).ToArray();
 
             var piece = Make("Piece", sprite: false).With<ShapeSequence>();
-            piece.children = ShapeColours.Select(colour =>
+            piece.children = PieceColours.Select(colour =>
             {
                 var forms = Make(colour, piece.gameObject, sprite: false).With<ObjectSequence>();
-                forms.children = ShapeForms.Select(form => Button(colour + form, forms.gameObject, 0, 0, 1.2f, 1.2f)).ToArray();
+                forms.children = PieceForms.Select(form => Button(colour + form, forms.gameObject, 0, 0, 1.2f, 1.2f)).ToArray();
                 forms.setCurrentChildIndex(0);
                 return forms.gameObject;
             }).ToArray();
