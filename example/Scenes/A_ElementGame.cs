@@ -12,8 +12,7 @@ namespace Example
         /// <summary>Groups of three letter capsules fall one at a time; click the capsules showing A.</summary>
         public static MainGameScript A_ElementGame()
         {
-            MainCamera();
-            var game = Make("A_ElementGame", sprite: false).With<A_ElementGame>();
+            var game = Game<A_ElementGame>();
             game.lifeHud = Lives();
             game.goodFXClip = Clip("good");
             game.badFXClip = Clip("bad");

@@ -9,8 +9,7 @@ namespace Example
         /// <summary>Two levels of body-part buttons; a voice names a part, click its button.</summary>
         public static MainGameScript AnatomyGame()
         {
-            MainCamera();
-            var game = Make("AnatomyGame", sprite: false).With<AnatomyGame>();
+            var game = Game<AnatomyGame>();
             game.lifeHud = Lives();
             game.goodSound = Clip("good");
             game.badSound = Clip("bad");

@@ -9,8 +9,7 @@ namespace Example
         /// <summary>A crate slides in with a number and some apples; make the apples match it, then Next.</summary>
         public static MainGameScript AppleBoxMain()
         {
-            MainCamera();
-            var game = Make("AppleBoxMain", sprite: false).With<AppleBoxMain>();
+            var game = Game<AppleBoxMain>();
             game.lifeHud = Lives();
             game.clickFXClip = Clip("click", 0.2f);
             game.goodFXClip = Clip("good");

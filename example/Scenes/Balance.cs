@@ -10,8 +10,7 @@ namespace Example
         /// <summary>Two plates of a balance; the lighter one, holding fewer items, is the right tap.</summary>
         public static MainGameScript Balance()
         {
-            MainCamera();
-            var balance = Make("Balance", sprite: false).With<Balance>();
+            var balance = Game<Balance>();
             balance.plates = new[]
             {
                 Plate("LeftPlate", balance.gameObject, -3, 0, 3, 5),

@@ -13,8 +13,7 @@ namespace Example
         /// <summary>A garment slides in coloured on the left and uncoloured on the right; click the complementary colour.</summary>
         public static MainGameScript ComplementaryClothesColorGame()
         {
-            MainCamera();
-            var game = Make("ComplementaryClothesColorGame", sprite: false).With<ComplementaryClothesColorGame>();
+            var game = Game<ComplementaryClothesColorGame>();
             game.lifeHud = Lives();
             game.goodFXClip = Clip("good");
             game.badFXClip = Clip("bad");

@@ -15,8 +15,7 @@ namespace Example
         /// </summary>
         public static MainGameScript ElectricCarRace()
         {
-            MainCamera();
-            var game = Make("ElectricCarRace", sprite: false).With<ElectricCarRace>();
+            var game = Game<ElectricCarRace>();
             game.lifeHud = Lives();
             game.goodFXClip = Clip("good");
             game.badFXClip = Clip("bad");

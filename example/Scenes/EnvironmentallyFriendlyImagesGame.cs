@@ -11,8 +11,7 @@ namespace Example
         /// <summary>Four pictures move in, one of them friendly to the environment; click it, the others go to the trash.</summary>
         public static MainGameScript EnvironmentallyFriendlyImagesGame()
         {
-            MainCamera();
-            var game = Make("EnvironmentallyFriendlyImagesGame", sprite: false).With<EnvironmentallyFriendlyImagesGame>();
+            var game = Game<EnvironmentallyFriendlyImagesGame>();
             game.lifeHud = Lives();
             game.goodFXClip = Clip("good");
             game.badFXClip = Clip("bad");

@@ -11,8 +11,7 @@ namespace Example
         /// <summary>Letter cars drive along three tracks; click the cars carrying M (letter index 5).</summary>
         public static MainGameScript M_LetterRaceGame()
         {
-            MainCamera();
-            var game = Make("M_LetterRaceGame", sprite: false).With<M_LetterRaceGame>();
+            var game = Game<M_LetterRaceGame>();
             game.lifeHud = Lives();
             game.goodFXClip = Clip("good");
             game.badFXClip = Clip("bad");

@@ -9,8 +9,7 @@ namespace Example
         /// <summary>A vegetable or fruit flies to the centre; click the box of its kind to send it in.</summary>
         public static MainGameScript ProduceSortMain()
         {
-            MainCamera();
-            var game = Make("ProduceSortMain", sprite: false).With<ProduceSortMain>();
+            var game = Game<ProduceSortMain>();
             game.lifeHud = Lives();
             game.clickFXClip = Clip("click");
             game.goodFXClip = Clip("good");

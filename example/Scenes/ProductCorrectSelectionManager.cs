@@ -11,8 +11,7 @@ namespace Example
         /// <summary>A product falls swaying over three bowls; tap while it is over its own bowl.</summary>
         public static MainGameScript ProductCorrectSelectionManager()
         {
-            MainCamera();
-            var game = Make("ProductCorrectSelectionManager", sprite: false).With<ProductCorrectSelectionManager>();
+            var game = Game<ProductCorrectSelectionManager>();
             game.lifeHud = Lives();
             game.goodFXClip = Clip("good");
             game.badFXClip = Clip("bad");

@@ -39,6 +39,13 @@ namespace Example
             return go.AddComponent<Camera>();
         }
 
+        /// <summary>The main camera, and the game's own object holding its script, named after it.</summary>
+        static T Game<T>() where T : MonoBehaviour
+        {
+            MainCamera();
+            return Make(typeof(T).Name, sprite: false).With<T>();
+        }
+
         static LifeHUD Lives(int count = 3)
         {
             var hud = Make("Lives", null, -7, 4, sprite: false).With<LifeHUD>();

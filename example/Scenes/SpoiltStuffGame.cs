@@ -26,8 +26,7 @@ namespace Example
         /// <summary>An object is shown and three words spoken; click the button of the right word.</summary>
         public static MainGameScript SpoiltStuffGame()
         {
-            MainCamera();
-            var game = Make("SpoiltStuffGame", sprite: false).With<SpoiltStuffGame>();
+            var game = Game<SpoiltStuffGame>();
             game.lifeHud = Lives();
             game.goodFXClip = Clip("good");
             game.badFXClip = Clip("bad");

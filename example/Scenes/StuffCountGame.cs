@@ -13,8 +13,7 @@ namespace Example
         /// <summary>The table holds one to three items; click the group holding one more.</summary>
         public static MainGameScript StuffCountGame()
         {
-            MainCamera();
-            var game = Make("StuffCountGame", sprite: false).With<StuffCountGame>();
+            var game = Game<StuffCountGame>();
             game.lifeHud = Lives();
             game.goodFXClip = Clip("good");
             game.badFXClip = Clip("bad");

@@ -17,8 +17,7 @@ namespace Example
         /// <summary>A voice names an item kind; click the one card of four showing a picture of it.</summary>
         public static MainGameScript StuffManager()
         {
-            MainCamera();
-            var game = Make("StuffManager", sprite: false).With<StuffManager>();
+            var game = Game<StuffManager>();
             game.lifeHud = Lives();
             game.confettiFX = Effect("Confetti", 1);
             game.listenButton = Button("Listen", null, 7, 3.5f, 1, 1);

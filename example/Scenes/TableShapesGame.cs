@@ -14,8 +14,7 @@ namespace Example
         /// <summary>A voice names a colour and a form; tap every piece on the table that has both.</summary>
         public static MainGameScript TableShapesGame()
         {
-            MainCamera();
-            var game = Make("TableShapesGame", sprite: false).With<TableShapesGame>();
+            var game = Game<TableShapesGame>();
             game.lifeHud = Lives();
             game.goodFXClip = Clip("good");
             game.badFXClip = Clip("bad");

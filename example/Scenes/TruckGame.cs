@@ -16,8 +16,7 @@ namespace Example
         /// </summary>
         public static MainGameScript TruckGame()
         {
-            MainCamera();
-            var game = Make("TruckGame", sprite: false).With<TruckGame>();
+            var game = Game<TruckGame>();
             game.pathDuration = 10;
             var truck = Make("Truck", null, -8, -2);
             truck.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);

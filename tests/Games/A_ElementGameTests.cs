@@ -27,6 +27,6 @@ public class A_ElementGameTests
             }
         }
         Assert.Equal(1, host.Game.result);
-        Assert.Equal(2, Object.FindObjectsOfType<LifeHUD>()[0].lifeIcons.Count(i => i.activeSelf));
+        Assert.Equal(2, Play.LivesLeft());
     }
 }

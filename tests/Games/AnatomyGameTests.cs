@@ -13,7 +13,7 @@ public class AnatomyGameTests
         while (true)
         {
             // The last line printed is the name of the part asked.
-            string part = Capture.Output(() => host.Wait(1)).Last();
+            string part = Play.Output(() => host.Wait(1)).Last();
             if (host.Ended)
                 break;
             if (!wrongClicked)

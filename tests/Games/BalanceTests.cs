@@ -9,7 +9,7 @@ public class BalanceTests
     public void TheHeavierPlateIsBadAndTheLighterGetsTheOtherPlateWeighed()
     {
         var host = new Host("Balance");
-        var output = Capture.Output(() =>
+        var output = Play.Output(() =>
         {
             host.Click("RightPlate");
             host.Click("LeftPlate");

@@ -29,6 +29,6 @@ public class ComplementaryClothesColorGameTests
             host.Wait(2.5f);
         }
         Assert.Equal(1, game.result);
-        Assert.Equal(2, Object.FindObjectsOfType<LifeHUD>()[0].lifeIcons.Count(i => i.activeSelf));
+        Assert.Equal(2, Play.LivesLeft());
     }
 }

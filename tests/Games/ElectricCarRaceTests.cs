@@ -23,7 +23,7 @@ public class ElectricCarRaceTests
             host.Wait(5);
         }
         Assert.Equal(1, game.result);
-        Assert.Equal(2, Object.FindObjectsOfType<LifeHUD>()[0].lifeIcons.Count(i => i.activeSelf));
+        Assert.Equal(2, Play.LivesLeft());
     }
 
     [Fact]

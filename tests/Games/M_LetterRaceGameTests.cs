@@ -25,6 +25,6 @@ public class M_LetterRaceGameTests
         }
         Assert.True(wrongClicked);
         Assert.Equal(1, host.Game.result);
-        Assert.Equal(2, Object.FindObjectsOfType<LifeHUD>()[0].lifeIcons.Count(i => i.activeSelf));
+        Assert.Equal(2, Play.LivesLeft());
     }
 }

@@ -25,6 +25,6 @@ public class ProduceSortMainTests
         }
         Assert.Equal(1, game.result);
         Assert.Equal(4, game.asked);
-        Assert.Equal(2, Object.FindObjectsOfType<LifeHUD>()[0].lifeIcons.Count(i => i.activeSelf));
+        Assert.Equal(2, Play.LivesLeft());
     }
 }

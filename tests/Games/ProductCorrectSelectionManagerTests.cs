@@ -30,7 +30,7 @@ public class ProductCorrectSelectionManagerTests
             }
         }
         Assert.Equal(1, game.result);
-        Assert.Equal(2, Object.FindObjectsOfType<LifeHUD>()[0].lifeIcons.Count(i => i.activeSelf));
+        Assert.Equal(2, Play.LivesLeft());
         Assert.Empty(Object.FindObjectsOfType<Bowl>());
     }
 }

@@ -22,7 +22,7 @@ public class SequenceSpawnerTests
             host.Click(pictures.First(p => p.CurrentChildIndex == 0).name);
         }
         Assert.Equal(1, host.Game.result);
-        Assert.Equal(2, Object.FindObjectsOfType<LifeHUD>()[0].lifeIcons.Count(i => i.activeSelf));
+        Assert.Equal(2, Play.LivesLeft());
         Assert.Equal(48f, Camera.main.transform.position.y, 3);
     }
 }

@@ -29,6 +29,6 @@ public class SpoiltStuffGameTests
         }
         Assert.Equal(1, game.result);
         Assert.Equal(3, objects);
-        Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<LifeHUD>()[0].lifeIcons.Count(i => i.activeSelf));
+        Assert.Equal(2, Play.LivesLeft());
     }
 }

@@ -26,6 +26,6 @@ public class StuffCountGameTests
             host.Click(good.name);
         }
         Assert.Equal(1, game.result);
-        Assert.Equal(2, Object.FindObjectsOfType<LifeHUD>()[0].lifeIcons.Count(i => i.activeSelf));
+        Assert.Equal(2, Play.LivesLeft());
     }
 }

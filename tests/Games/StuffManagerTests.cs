@@ -23,6 +23,6 @@ public class StuffManagerTests
         }
         Assert.Equal(1, game.result);
         Assert.Equal(4, game.asked);
-        Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<LifeHUD>()[0].lifeIcons.Count(i => i.activeSelf));
+        Assert.Equal(2, Play.LivesLeft());
     }
 }

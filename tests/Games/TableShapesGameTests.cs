@@ -27,6 +27,6 @@ public class TableShapesGameTests
         }
         Assert.Equal(1, game.result);
         Assert.Equal(game.rounds, rounds);
-        Assert.Equal(2, Object.FindObjectsOfType<LifeHUD>()[0].lifeIcons.Count(i => i.activeSelf));
+        Assert.Equal(2, Play.LivesLeft());
     }
 }

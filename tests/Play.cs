@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
+using EduUtils.GameUtil;
 
-/// <summary>The lines a piece of play printed.</summary>
-static class Capture
+/// <summary>What a piece of play printed, and the lives left on the scene's LifeHUD.</summary>
+static class Play
 {
     public static string[] Output(Action play)
     {
@@ -19,4 +21,7 @@ static class Capture
         }
         return writer.ToString().Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries);
     }
+
+    public static int LivesLeft() =>
+        UnityEngine.Object.FindObjectsOfType<LifeHUD>()[0].lifeIcons.Count(i => i.activeSelf);
 }
