@@ -132,7 +132,8 @@ namespace UnityEngine
             }
         }
 
-        internal static void Deactivate(GameObject go) =>
+        /// <summary>As in Unity, coroutines stop for good when their object becomes inactive.</summary>
+        internal static void StopInactiveCoroutines() =>
             coroutines.ForEach(c => c.done |= !c.owner.gameObject.activeInHierarchy);
 
         static IEnumerable<GameObject> Subtree(GameObject go) =>

@@ -52,7 +52,7 @@ namespace UnityEngine
             if (!wasActive && activeInHierarchy)
                 Engine.Activate(this);
             else if (wasActive && !value)
-                Engine.Deactivate(this);
+                Engine.StopInactiveCoroutines();
         }
 
         public T AddComponent<T>() where T : Component
