@@ -92,7 +92,7 @@ namespace EduUtils.Events
 
         static bool Contains(Bounds bounds, Vector3 point)
         {
-            return point.x >= bounds.min.x && point.x <= bounds.max.x && point.y >= bounds.min.y && point.y <= bounds.max.y;
+            return point.x > bounds.min.x && point.x < bounds.max.x && point.y > bounds.min.y && point.y < bounds.max.y;
         }
 
         static void Send(GameObject target, MouseEventType type)
