@@ -1,7 +1,6 @@
 // The console host: `dotnet run --project example -- <GameScript> [seed]`, then commands on standard
 // input, one a line: look, click NAME, click X Y, hover NAME, wait SECONDS, quit.
 using System;
-using System.Linq;
 
 namespace Example
 {

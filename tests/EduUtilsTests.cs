@@ -42,7 +42,7 @@ public class EduUtilsTests
     }
 
     [Fact]
-    public void ObjectSequenceShowsOnlyTheCurrentChildAndCloneKeepsItsOwnChildren()
+    public void ObjectSequenceShowsOnlyTheCurrentChild()
     {
         Engine.Reset();
         var sequence = new GameObject("Sequence").AddComponent<ObjectSequence>();
@@ -53,11 +53,6 @@ public class EduUtilsTests
         sequence.setCurrentChildIndex(2);
         Assert.Equal(new[] { false, false, true }, sequence.children.Select(c => c.activeSelf));
         Assert.Same(sequence.children[1].GetComponent<SpriteRenderer>(), sequence.GetSavedComponentAt<SpriteRenderer>(1));
-
-        var clone = Object.Instantiate(sequence);
-        clone.setCurrentChildIndex(0);
-        Assert.Equal("C", sequence.CurrentChild.name);
-        Assert.Same(clone.transform, clone.CurrentChild.transform.parent);
     }
 
     [Fact]

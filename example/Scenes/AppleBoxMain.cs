@@ -1,6 +1,5 @@
 using System.Linq;
 using EduUtils.Interface;
-using UnityEngine;
 
 namespace Example
 {

@@ -13,14 +13,14 @@ namespace Example
             var balance = Game<Balance>();
             balance.plates = new[]
             {
-                Plate("LeftPlate", balance.gameObject, -3, 0, 3, 5),
-                Plate("RightPlate", balance.gameObject, 3, 1, 2, 4),
+                Plate("LeftPlate", balance.gameObject, -3, 3),
+                Plate("RightPlate", balance.gameObject, 3, 4),
             };
             return null;
         }
 
-        /// <summary>A plate: its highlight first, then arrangements of itemCounts items, one shown.</summary>
-        static ObjectSequence Plate(string name, GameObject parent, float x, int shown, params int[] itemCounts)
+        /// <summary>A plate: its highlight first, then its arrangement of items.</summary>
+        static ObjectSequence Plate(string name, GameObject parent, float x, params int[] itemCounts)
         {
             var plate = Button(name, parent, x, 0, 3, 2);
             plate.With<Rigidbody2D>();
@@ -33,7 +33,6 @@ namespace Example
                     Make("Item" + i, arrangement, (i - count / 2f) * 0.5f, 0);
                 return arrangement;
             }).ToArray();
-            sequence.setCurrentChildIndex(shown);
             return sequence;
         }
     }

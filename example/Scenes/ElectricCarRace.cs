@@ -1,7 +1,6 @@
 using System.Linq;
 using EduUtils.Interface;
 using EduUtils.Visual;
-using UnityEngine;
 
 namespace Example
 {

@@ -1,8 +1,6 @@
 using System.Linq;
 using EduUtils.Detail;
 using EduUtils.Interface;
-using EduUtils.Visual;
-using UnityEngine;
 
 namespace Example
 {

@@ -1,6 +1,4 @@
 using EduUtils.Interface;
-using EduUtils.Visual;
-using UnityEngine;
 
 namespace Example
 {

@@ -36,7 +36,6 @@ namespace Example
             var product = Make("Product", sprite: false).With<SequenceProductController>();
             product.frequency = 1.5f;
             product.magnitude = 5;
-            product.speed = 1;
             product.jumpPower = 2;
             product.numJumps = 1;
             product.jumpDuration = 1;

@@ -46,10 +46,10 @@ namespace Example
             return Make(typeof(T).Name, sprite: false).With<T>();
         }
 
-        static LifeHUD Lives(int count = 3)
+        static LifeHUD Lives()
         {
             var hud = Make("Lives", null, -7, 4, sprite: false).With<LifeHUD>();
-            hud.lifeIcons = Enumerable.Range(1, count).Select(i => Make("Life" + i, hud.gameObject, i * 0.6f, 0)).ToArray();
+            hud.lifeIcons = Enumerable.Range(1, 3).Select(i => Make("Life" + i, hud.gameObject, i * 0.6f, 0)).ToArray();
             return hud;
         }
 

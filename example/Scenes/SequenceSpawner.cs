@@ -1,5 +1,4 @@
 using EduUtils.Interface;
-using EduUtils.Visual;
 using UnityEngine;
 
 namespace Example
@@ -18,7 +17,6 @@ namespace Example
             game.goodFXClip = Clip("good");
             game.badFXClip = Clip("bad");
             game.xOffset = 2;
-            game.stepY = 12;
             game.toAsk = 4;
 
             var pair = Make("Pair", sprite: false);

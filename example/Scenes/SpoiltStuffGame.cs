@@ -1,6 +1,5 @@
 using System.Linq;
 using EduUtils.Interface;
-using EduUtils.Visual;
 using UnityEngine;
 
 namespace Example
@@ -44,7 +43,6 @@ namespace Example
             game.buttonsLights = Enumerable.Range(1, 3).Select(i => Make("Light" + i, null, (i - 2) * 4, -1.5f)).ToArray();
             foreach (var light in game.buttonsLights)
                 light.SetActive(false);
-            game.blinkCount = 3;
             game.blinkDelay = 0.4f;
             game.toAsk = 3;
             return game;

@@ -1,7 +1,6 @@
 using System.Linq;
 using EduUtils.Interface;
 using EduUtils.Visual;
-using UnityEngine;
 
 namespace Example
 {
@@ -26,7 +25,6 @@ namespace Example
             game.minGood = 2;
             game.maxGood = 4;
             game.rounds = 2;
-            game.similarShapesCount = 5;
             game.tablePoints = Enumerable.Range(0, 12)
                 .Select(i => Make("TablePoint" + (i + 1), null, (i % 4 - 1.5f) * 3, 2 - i / 4 * 2, sprite: false).transform).ToArray();
 

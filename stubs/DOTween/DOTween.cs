@@ -44,16 +44,16 @@ namespace DG.Tweening
             return new Tweener(null, duration, () => start = getter(), e => setter(start + (endValue - start) * e));
         }
 
-        public static int KillAll(bool complete = false) => Kill(t => true, complete);
+        public static int KillAll(bool complete = false) => Kill(t => true);
 
         /// <summary>The live tweens with this id, in the order they were made.</summary>
-        public static List<Tween> TweensById(object id, bool playingOnly = false) =>
-            tweens.Where(t => !t.killed && Equals(t.id, id) && (!playingOnly || t.IsPlaying())).ToList();
+        public static List<Tween> TweensById(object id) =>
+            tweens.Where(t => !t.killed && Equals(t.id, id)).ToList();
 
-        internal static int Kill(Func<Tween, bool> match, bool complete)
+        internal static int Kill(Func<Tween, bool> match)
         {
             var killing = tweens.Where(t => !t.killed && match(t)).ToList();
-            killing.ForEach(t => t.Kill(complete));
+            killing.ForEach(t => t.Kill());
             return killing.Count;
         }
     }
@@ -61,7 +61,7 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         public static int DOKill(this Component target, bool complete = false) =>
-            DOTween.Kill(t => ReferenceEquals(t.target, target), complete);
+            DOTween.Kill(t => ReferenceEquals(t.target, target));
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
@@ -90,13 +90,13 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             float start = 0f;
             return new Tweener(target, duration, () => start = target.localPosition.x, e =>
             {
                 Vector3 p = target.localPosition;
-                target.localPosition = new Vector3(Snap(start + (endValue - start) * e, snapping), p.y, p.z);
+                target.localPosition = new Vector3(start + (endValue - start) * e, p.y, p.z);
             });
         }
 
@@ -180,14 +180,12 @@ namespace DG.Tweening
         /// <summary>The point at t (0..1) along the path, spaced by the length of its segments.</summary>
         static Vector3 PathPoint(Vector3[] points, PathType type, float t)
         {
-            if (points.Length == 1)
-                return points[0];
             var lengths = Enumerable.Range(0, points.Length - 1).Select(i => (points[i + 1] - points[i]).magnitude).ToArray();
             float distance = t * lengths.Sum();
             int s = 0;
             while (s < lengths.Length - 1 && distance > lengths[s])
                 distance -= lengths[s++];
-            float u = lengths[s] > 0f ? Math.Min(1f, distance / lengths[s]) : 1f;
+            float u = Math.Min(1f, distance / lengths[s]);
             if (type == PathType.Linear)
                 return Vector3.LerpUnclamped(points[s], points[s + 1], u);
             Vector3 p0 = points[Math.Max(s - 1, 0)], p1 = points[s], p2 = points[s + 1], p3 = points[Math.Min(s + 2, points.Length - 1)];

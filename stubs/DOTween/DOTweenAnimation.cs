@@ -10,19 +10,14 @@ namespace DG.Tweening
         {
             Move,
             Scale,
-            PunchScale,
-            Fade
+            PunchScale
         }
 
         public AnimationType animationType;
         public string id = "";
         /// <summary>The end position or scale, or the punch, for the Vector3 kinds.</summary>
         public Vector3 endValueV3;
-        /// <summary>The end alpha for Fade.</summary>
-        public float endValueFloat;
         public float duration = 1f;
-        public float delay;
-        public Ease easeType = Ease.OutQuad;
         public bool autoPlay = true;
         public bool autoKill = true;
 
@@ -41,11 +36,7 @@ namespace DG.Tweening
                 case AnimationType.PunchScale:
                     tween = transform.DOPunchScale(endValueV3, duration);
                     break;
-                default:
-                    tween = GetComponent<SpriteRenderer>().DOFade(endValueFloat, duration);
-                    break;
             }
-            tween.SetEase(easeType).SetDelay(delay);
             tween.id = id;
             tween.autoKill = autoKill;
             if (!autoPlay)

@@ -9,7 +9,6 @@ namespace DG.Tweening
     {
         Unset,
         Linear,
-        OutQuad,
         OutExpo,
         InOutExpo
     }
@@ -96,8 +95,8 @@ namespace DG.Tweening
                 case Ease.OutExpo:
                     return t >= 1f ? 1f : 1f - (float)Math.Pow(2, -10 * t);
                 case Ease.InOutExpo:
-                    if (t <= 0f || t >= 1f)
-                        return t <= 0f ? 0f : 1f;
+                    if (t >= 1f)
+                        return 1f;
                     return t < 0.5f ? 0.5f * (float)Math.Pow(2, 20 * t - 10) : 1f - 0.5f * (float)Math.Pow(2, -20 * t + 10);
                 default:
                     return -t * (t - 2f);
@@ -144,21 +143,11 @@ namespace DG.Tweening
             ForceInit();
             elapsed = 0f;
             Goto();
-            if (includeDelay)
-                delayElapsed = 0f;
+            delayElapsed = 0f;
         }
 
-        internal void Kill(bool complete = false)
+        internal void Kill()
         {
-            if (killed)
-                return;
-            if (complete)
-            {
-                ForceInit();
-                elapsed = duration;
-                Goto();
-                Complete();
-            }
             killed = true;
         }
 
@@ -184,7 +173,7 @@ namespace DG.Tweening
     public static class TweenExtensions
     {
         /// <summary>An extension, as in DOTween, so that killing a null tween does nothing.</summary>
-        public static void Kill(this Tween t, bool complete = false) => t?.Kill(complete);
+        public static void Kill(this Tween t, bool complete = false) => t?.Kill();
     }
 
     public static class TweenSettingsExtensions

@@ -10,12 +10,11 @@ namespace UnityEngine
 
         public GameObject gameObject => owner;
         public Transform transform => owner.transform;
-        public string tag { get => owner.tag; set => owner.tag = value; }
-        public override string name { get => owner.name; set => owner.name = value; }
+        public string tag => owner.tag;
+        public override string name { get => owner.name; }
 
         public T GetComponent<T>() => owner.GetComponent<T>();
         public T[] GetComponents<T>() => owner.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
 
         /// <summary>Called by the engine each time the object becomes active in a live scene.</summary>
@@ -71,7 +70,7 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => children[index];
 
-        public int GetSiblingIndex() => parent == null ? 0 : parent.children.IndexOf(this);
+        public int GetSiblingIndex() => parent.children.IndexOf(this);
 
         Vector3 TransformPoint(Vector3 local) => position + rotation * Vector3.Scale(lossyScale, local);
 
@@ -82,6 +81,6 @@ namespace UnityEngine
             return new Vector3(Divide(unrotated.x, scale.x), Divide(unrotated.y, scale.y), Divide(unrotated.z, scale.z));
         }
 
-        static float Divide(float value, float scale) => scale == 0 ? 0 : value / scale;
+        static float Divide(float value, float scale) => value / scale;
     }
 }

@@ -32,7 +32,6 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
-        public Vector2 offset;
 
         public override Bounds bounds
         {
@@ -40,7 +39,7 @@ namespace UnityEngine
             {
                 Vector3 scale = transform.lossyScale;
                 Vector3 scaled = new Vector3(Math.Abs(size.x * scale.x), Math.Abs(size.y * scale.y));
-                return new Bounds(transform.position + Vector3.Scale(offset, scale), scaled);
+                return new Bounds(transform.position, scaled);
             }
         }
     }
@@ -87,7 +86,7 @@ namespace UnityEngine
 
             internal MainModule(ParticleSystem system) => this.system = system;
 
-            public float duration { get => system.duration; set => system.duration = value; }
+            public float duration { set => system.duration = value; }
         }
 
         public MainModule main => new MainModule(this);

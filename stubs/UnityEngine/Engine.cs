@@ -260,8 +260,6 @@ namespace UnityEngine
 
         static void DestroyTree(GameObject go)
         {
-            if (go.destroyed)
-                return;
             var tree = Subtree(go).ToList();
             foreach (var mb in tree.SelectMany(o => o.components).OfType<MonoBehaviour>().Where(b => b.awoken).ToList())
                 Send(mb, "OnDestroy");

@@ -12,7 +12,6 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) => button == 0 && held && !wasHeld;
         public static bool GetMouseButtonUp(int button) => button == 0 && !held && wasHeld;
-        public static bool GetMouseButton(int button) => button == 0 && held;
 
         internal static void Set(Vector3 position, bool pressed)
         {

@@ -1,7 +1,6 @@
 // Stand-in for Unity's UnityEngine.Object: names, destroyed objects that compare equal to null,
 // Instantiate with Unity's copy rules, Destroy with a delay, and FindObjectsOfType.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -28,8 +27,6 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Object o && this == o;
 
         public override int GetHashCode() => base.GetHashCode();
-
-        public override string ToString() => name;
 
         public static T Instantiate<T>(T original) where T : Object
         {
@@ -90,10 +87,9 @@ namespace UnityEngine
 
         static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
-            for (; type != null && type != typeof(Object); type = type.BaseType)
+            for (; type != typeof(Object); type = type.BaseType)
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(Delegate).IsAssignableFrom(f.FieldType)
-                        && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+                    if (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
                         yield return f;
         }
 
@@ -108,10 +104,7 @@ namespace UnityEngine
         {
             if (type.IsArray)
                 return IsSerializable(type.GetElementType());
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-                return IsSerializable(type.GetGenericArguments()[0]);
-            return type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type)
-                || (type.IsDefined(typeof(SerializableAttribute), false) && type.IsClass && !typeof(IEnumerable).IsAssignableFrom(type));
+            return type.IsValueType || type == typeof(string) || typeof(Object).IsAssignableFrom(type);
         }
 
         static object CloneValue(object value, Dictionary<Object, Object> map)
@@ -124,20 +117,12 @@ namespace UnityEngine
                     return value;
                 case Object o:
                     return map.TryGetValue(o, out var mapped) ? mapped : o;
-                case Array array:
+                default:
+                    var array = (Array)value;
                     var arrayCopy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
                     for (int i = 0; i < array.Length; i++)
                         arrayCopy.SetValue(CloneValue(array.GetValue(i), map), i);
                     return arrayCopy;
-                case IList list:
-                    var listCopy = (IList)Activator.CreateInstance(list.GetType());
-                    foreach (var item in list)
-                        listCopy.Add(CloneValue(item, map));
-                    return listCopy;
-                default:
-                    var copy = Activator.CreateInstance(value.GetType(), true);
-                    CopySerializedFields(value, copy, map);
-                    return copy;
             }
         }
     }

@@ -30,7 +30,7 @@ namespace UnityEngine
 
         /// <summary>The upper bound is excluded.</summary>
         public static int Range(int minInclusive, int maxExclusive) =>
-            maxExclusive <= minInclusive ? minInclusive : generator.Next(minInclusive, maxExclusive);
+            generator.Next(minInclusive, maxExclusive);
 
         /// <summary>Both bounds are included.</summary>
         public static float Range(float minInclusive, float maxInclusive) =>

@@ -1,8 +1,5 @@
-using System.Linq;
-using EduUtils.GameUtil;
 using EduUtils.Visual;
 using Example;
-using UnityEngine;
 using Xunit;
 
 public class ComplementaryClothesColorGameTests

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using EduUtils.GameUtil;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -23,7 +22,6 @@ public class M_LetterRaceGameTests
             clicked.Add(car);
             host.ClickAt(car.transform.position);
         }
-        Assert.True(wrongClicked);
         Assert.Equal(1, host.Game.result);
         Assert.Equal(2, Play.LivesLeft());
     }

@@ -1,7 +1,4 @@
-using System.Linq;
-using EduUtils.GameUtil;
 using Example;
-using UnityEngine;
 using Xunit;
 
 public class ProduceSortMainTests

@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
-using EduUtils.GameUtil;
 using EduUtils.Visual;
 using Example;
-using UnityEngine;
 using Xunit;
 
 public class SpoiltStuffGameTests

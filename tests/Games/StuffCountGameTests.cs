@@ -1,7 +1,5 @@
 using System.Linq;
-using EduUtils.GameUtil;
 using Example;
-using UnityEngine;
 using Xunit;
 
 public class StuffCountGameTests

@@ -1,5 +1,4 @@
 using System.Linq;
-using EduUtils.GameUtil;
 using Example;
 using Xunit;
 
