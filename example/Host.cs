@@ -143,8 +143,7 @@ namespace Example
         static string Number(float value) => value.ToString("0.##", CultureInfo.InvariantCulture);
 
         /// <summary>
-        /// The point to click on an active object named NAME, or by a Parent/Child path: the centre of its
-        /// collider, else its position.
+        /// The point to click on an active object named NAME, or by a Parent/Child path: its position.
         /// </summary>
         Vector3? Find(string path)
         {
@@ -155,8 +154,7 @@ namespace Example
                 Console.WriteLine("No active object named " + path);
                 return null;
             }
-            var collider = found.GetComponent<Collider2D>();
-            return collider != null ? collider.bounds.center : found.position;
+            return found.position;
         }
 
         static bool Matches(Transform t, string[] names, int i) =>
