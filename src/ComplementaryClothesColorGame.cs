@@ -178,10 +178,11 @@ public class ComplementaryClothesColorGame : MainGameScript
                 badFXSoundClip.Play();
                 clickedShapes.Add(target.gameObject);
                 target.gameObject.AddComponent<_2dxFX_GrayScale>();
-                // A greyed shape is dropped instantly to rest; ENTER and EXIT then ignore it, so
-                // it stays down.
+                // A greyed shape is dropped instantly to rest and its hover sorting order undone;
+                // ENTER and EXIT then ignore it, so it stays down.
                 target.transform.DOKill();
                 target.transform.DOMoveY(target.def_Y, 0);
+                target.GetComponent<SpriteRenderer>().sortingOrder++;
             }
         }
 

@@ -76,6 +76,8 @@ public class ProductCorrectSelectionManager : MainGameScript {
           lastTarget = null;
         }
         else {
+          // The product is already jumping away, so no further tap may relaunch it.
+          canClick = false;
           lastTarget = target;
           Debug.Log("Good target but bad position!");
           TakeLife(target, true);

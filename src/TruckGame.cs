@@ -112,8 +112,8 @@ public class TruckGame : MonoBehaviour
         }
         else
         {
-            // With two or more connections only the first two can ever be chosen.
-            int index = UnityEngine.Random.Range(0f, 1f) < 0.5 ? 0 : 1;
+            // Any of the connections may be chosen; the int Random.Range excludes its upper bound.
+            int index = UnityEngine.Random.Range(0, currentPath.connectedPaths.Length);
 
             if (currentPath == this.startingPath)
             {

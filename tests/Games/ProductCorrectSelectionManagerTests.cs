@@ -24,6 +24,8 @@ public class ProductCorrectSelectionManagerTests
             if (over || !wrongTapped)
             {
                 host.Click(over ? own.name : game.clickableBowls.First(b => b != own).name);
+                if (!over) // another bowl while the product jumps away neither relaunches it nor costs a life
+                    host.Click(game.clickableBowls.Last(b => b != own).name);
                 tapped = product;
                 wrongTapped |= !over;
             }
