@@ -64,7 +64,7 @@ public class A_ElementGame : MainGameScript
             Debug.Log("GAME DONE!");
             // Kills falling-capsule tweens so no CheckElements runs after the game ends.
             DG.Tweening.DOTween.KillAll();
-            this.die(1);
+            this.die(Result.GOOD);
             return;
         }
 
@@ -136,7 +136,7 @@ public class A_ElementGame : MainGameScript
                 if (this.lifeHud.decreaseLifes() <= 0)
                 {
                     Debug.Log("END GAME BAD!");
-                    this.die(0);
+                    this.die(Result.BAD);
                     return;
                 }
             }

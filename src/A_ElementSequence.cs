@@ -51,7 +51,7 @@ public class A_ElementSequence : MonoBehaviour
             // count.
             if (seq.transform.parent.gameObject.activeSelf)
             {
-                if (seq.CurrentChildIndex == 5)
+                if (seq.CurrentChildIndex == correctIndex)
                 {
                     badCount++;
                 }

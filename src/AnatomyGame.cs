@@ -49,7 +49,7 @@ public class AnatomyGame : MainGameScript
         if (currentLevelIndex >= this.levels.Length)
         {
             Debug.Log("end game good!");
-            this.die(1);
+            this.die(Result.GOOD);
             return;
         }
         foreach (AnatomyLevel level in this.levels)
@@ -74,7 +74,7 @@ public class AnatomyGame : MainGameScript
                 if (this.lifeHud.decreaseLifes() <= 0)
                 {
                     Debug.Log("end game bad!");
-                    this.die(0);
+                    this.die(Result.BAD);
                     return;
                 }
             }

@@ -97,7 +97,7 @@ public class AppleBoxMain : MainGameScript
                     if (asked >= toAsk)
                     {
                         Debug.Log("END GAME GOOD!");
-                        die(1);
+                        die(Result.GOOD);
                     }
                     else
                     {
@@ -117,7 +117,7 @@ public class AppleBoxMain : MainGameScript
                         if (lifeHud.decreaseLifes() <= 0)
                         {
                             Debug.Log("END GAME BAD!");
-                            die(0);
+                            die(Result.BAD);
                             return;
                         }
 

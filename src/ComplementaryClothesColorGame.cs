@@ -71,7 +71,7 @@ public class ComplementaryClothesColorGame : MainGameScript
         if (asked >= toAsk)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die(Result.GOOD);
             return;
         }
 
@@ -170,7 +170,7 @@ public class ComplementaryClothesColorGame : MainGameScript
                     if (lifeHud.decreaseLifes() <= 0)
                     {
                         Debug.Log("END GAME BAD!");
-                        die(0);
+                        die(Result.BAD);
                         return;
                     }
                 }

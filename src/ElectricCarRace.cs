@@ -233,7 +233,7 @@ public class ElectricCarRace : MainGameScript
                 // the hidden cars in array order.
                 foreach (var sequence in target.CurrentChild.GetComponentsInChildren<ObjectSequence>())
                 {
-                    clickedCarSequence.Add((int)sequence.CurrentChildIndex);
+                    clickedCarSequence.Add(sequence.CurrentChildIndex);
                 }
 
                 foreach(int nextSeq in clickedCarSequence)
@@ -262,7 +262,7 @@ public class ElectricCarRace : MainGameScript
                     if (lifeHud.decreaseLifes() <= 0)
                     {
                         Debug.Log("END GAME BAD!");
-                        die(0);
+                        die(Result.BAD);
                         return;
                     }
                 }
@@ -314,7 +314,7 @@ public class ElectricCarRace : MainGameScript
         if (asked >= toAsk)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die(Result.GOOD);
             yield break;
         }
 

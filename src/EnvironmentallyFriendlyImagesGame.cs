@@ -120,7 +120,7 @@ public class EnvironmentallyFriendlyImagesGame : MainGameScript
                     if (lifeHud.decreaseLifes() <= 0)
                     {
                         Debug.Log("END GAME BAD!");
-                        die(0);
+                        die(Result.BAD);
                         return;
                     }
                 }
@@ -177,7 +177,7 @@ public class EnvironmentallyFriendlyImagesGame : MainGameScript
         if (asked >= toAsk)
         {
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die(Result.GOOD);
             return;
         }
 

@@ -246,7 +246,7 @@ public class M_LetterRaceGame : MainGameScript
         {
             CancelInvoke("SpawnCars");
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die(Result.GOOD);
         }
     }
 
@@ -292,7 +292,7 @@ public class M_LetterRaceGame : MainGameScript
                 if (lifeHud.decreaseLifes() <= 0)
                 {
                     Debug.Log("END GAME BAD!");
-                    die(0);
+                    die(Result.BAD);
                     return;
                 }
             }

@@ -86,7 +86,7 @@ public class ProduceSortMain : MainGameScript
             if (gameIsDead)
                 return;
             Debug.Log("END GAME GOOD!");
-            die(1);
+            die(Result.GOOD);
         }
         else
         {
@@ -141,7 +141,7 @@ public class ProduceSortMain : MainGameScript
                         if (gameIsDead)
                             return;
                         Debug.Log("END GAME BAD!");
-                        die(0);
+                        die(Result.BAD);
                         return;
                     }
 

@@ -210,7 +210,7 @@ public class SpoiltStuffGame : MainGameScript
                     if (lifeHud.decreaseLifes() <= 0)
                     {
                         Debug.Log("END GAME BAD!");
-                        die(0);
+                        die(Result.BAD);
                         return;
                     }
                 }
@@ -276,7 +276,7 @@ public class SpoiltStuffGame : MainGameScript
                     if (lifeHud.decreaseLifes() <= 0)
                     {
                         Debug.Log("END GAME BAD!");
-                        die(0);
+                        die(Result.BAD);
                         return;
                     }
                 }
@@ -289,7 +289,7 @@ public class SpoiltStuffGame : MainGameScript
     }
 
     /// <summary>
-    /// asked is incremented before the check, so toAsk = 3 plays three objects before die(1).
+    /// asked is incremented before the check, so toAsk = 3 plays three objects before die(Result.GOOD).
     /// </summary>
     private void SpoiltObjectsGame_ParticleSystemDone(ParticleSystemEvent target)
     {
@@ -298,7 +298,7 @@ public class SpoiltStuffGame : MainGameScript
         if(asked >= toAsk)
         {
             Debug.Log("END");
-            die(1);
+            die(Result.GOOD);
             return;
         }
 

@@ -136,7 +136,7 @@ public class StuffCountGame : MainGameScript
                 if (this.lifeHud.decreaseLifes() <= 0)
                 {
                     Debug.Log("End game bad!");
-                    base.die(0);
+                    base.die(Result.BAD);
                     return;
                 }
             }
@@ -163,7 +163,7 @@ public class StuffCountGame : MainGameScript
         if (asked >= toAsk)
         {
             Debug.Log("END GAME GOOD!");
-            base.die(1);
+            base.die(Result.GOOD);
             yield break;
         }
 

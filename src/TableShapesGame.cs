@@ -200,7 +200,7 @@ public class TableShapesGame : MainGameScript {
         roundsDone++;
         if (roundsDone >= rounds) {
             Debug.Log("Game done!");
-            die(1);
+            die(Result.GOOD);
             yield break;
         }
 
@@ -230,7 +230,7 @@ public class TableShapesGame : MainGameScript {
                 Debug.Log("END GAME BAD!");
                 // Stops voice playback and round changes before the game ends.
                 StopAllCoroutines();
-                die(0);
+                die(Result.BAD);
                 return;
             }
 

@@ -1,4 +1,5 @@
 using EduUtils.Events;
+using EduUtils.Interface;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -66,7 +67,7 @@ public class TruckGame : MonoBehaviour
 
     private void GameDone()
     {
-        tQuestion.die(1);
+        tQuestion.die(MainGameScript.Result.GOOD);
     }
 
     private void TQuestion_QuestionAnswered(bool good)

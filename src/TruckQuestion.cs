@@ -80,7 +80,7 @@ public class TruckQuestion : MainGameScript {
                     Debug.Log("END GAME BAD!");
                     // Returns before the bad sound and before QuestionAnswered, so listeners get
                     // no event for the losing tap.
-                    die(0);
+                    die(Result.BAD);
                     return;
                 }
 
