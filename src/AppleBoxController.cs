@@ -65,9 +65,9 @@ public class AppleBoxController : MonoBehaviour
 
     public void AppendApple()
     {
-        GameObject gm = apples.Where(x => !x.activeSelf).FirstOrDefault();
-        if (gm != null)
-            gm.gameObject.SetActive(true);
+        GameObject hiddenApple = apples.Where(x => !x.activeSelf).FirstOrDefault();
+        if (hiddenApple != null)
+            hiddenApple.gameObject.SetActive(true);
     }
 
     public bool isGoodMatch()

@@ -210,13 +210,13 @@ public class EnvironmentallyFriendlyImagesGame : MainGameScript
             tw.Rewind();
             tw.ForceInit();
 
-            var target = i;
+            var slotIndex = i;
 
             // Each slot is delayed 0.05 s more than the one before. Clicking is enabled only when
             // the last slot's tween completes.
             movementTweeners[i].Play().SetDelay(i * .05f).OnComplete(() =>
             {
-                if (target >= stuffSequences.Length - 1)
+                if (slotIndex >= stuffSequences.Length - 1)
                 {
                     canClick = true;
                 }

@@ -184,7 +184,7 @@ public class SpoiltStuffGame : MainGameScript
 
                 // The next round starts only when the stars effect reports done, so canClick stays
                 // false until then.
-                Instantiate(starsFX, Vector3.zero, Quaternion.identity).ParticleSystemDone += SpoiltObjectsGame_ParticleSystemDone;
+                Instantiate(starsFX, Vector3.zero, Quaternion.identity).ParticleSystemDone += SpoiltStuffGame_ParticleSystemDone;
 
                 return;
             }
@@ -291,7 +291,7 @@ public class SpoiltStuffGame : MainGameScript
     /// <summary>
     /// asked is incremented before the check, so toAsk = 3 plays three objects before die(Result.GOOD).
     /// </summary>
-    private void SpoiltObjectsGame_ParticleSystemDone(ParticleSystemEvent target)
+    private void SpoiltStuffGame_ParticleSystemDone(ParticleSystemEvent target)
     {
         asked++;
 

@@ -77,27 +77,27 @@ public class StuffCountGame : MainGameScript
             this.stuffOnTableSequences[i].setCurrentChildIndex(this.stuffElementRandomnes.randomRule.getLastBlock());
         }
 
-        int goodGroupStuff = UnityEngine.Random.Range(0, this.groups.Length);
+        int goodGroupIndex = UnityEngine.Random.Range(0, this.groups.Length);
 
         foreach (ClickableStuffGroup group in this.groups)
         {
             group.DoReset();
         }
 
-        ClickableStuffGroup goodStuff = this.groups[goodGroupStuff];
+        ClickableStuffGroup goodStuff = this.groups[goodGroupIndex];
         // Only one wrong group is used; any groups past two stay reset and hidden.
-        ClickableStuffGroup WrongStuff = this.groups.Where(x => x.gameObject != this.groups[goodGroupStuff].gameObject).FirstOrDefault();
+        ClickableStuffGroup wrongStuff = this.groups.Where(x => x.gameObject != this.groups[goodGroupIndex].gameObject).FirstOrDefault();
 
         // With 3 items on the table the good group shows 4, so groupElements needs at least one
         // more element than the largest table count.
         goodStuff.Activate(this.stuffOnTableRandomnes.randomRule.getLastBlock() + 1, -1, this.stuffElementRandomnes.randomRule.getLastBlock());
         // The wrong count blocks table count + 1, e.g. 3 items blocks 4, so it can never equal the
         // answer.
-        WrongStuff.Activate(-1, this.stuffOnTableRandomnes.randomRule.getLastBlock() + 1, this.stuffElementRandomnes.randomRule.getLastBlock());
+        wrongStuff.Activate(-1, this.stuffOnTableRandomnes.randomRule.getLastBlock() + 1, this.stuffElementRandomnes.randomRule.getLastBlock());
 
         // Handlers are removed in DoSpawnRoutine, so each round subscribes exactly once.
         goodStuff.OnClickableStuffClickEvent += GoodStuffGroup_OnClickableStuffClickEvent;
-        WrongStuff.OnClickableStuffClickEvent += GoodStuffGroup_OnClickableStuffClickEvent;
+        wrongStuff.OnClickableStuffClickEvent += GoodStuffGroup_OnClickableStuffClickEvent;
 
         canClick = true;
         lastTarget = null;

@@ -92,9 +92,9 @@ public class TableShapesGame : MainGameScript {
         int lastRandomSimilarShape = -1;
 
         for (int i = 0; i < shapesOnTable; i++) {
-            ShapeSequence spawner = Instantiate(shapeSequencePrefab);
+            ShapeSequence shape = Instantiate(shapeSequencePrefab);
             if (similarShapes == null) {
-                similarShapes = new Randomizer(0, spawner.CurrentChild.transform.childCount - 1);
+                similarShapes = new Randomizer(0, shape.CurrentChild.transform.childCount - 1);
             }
 
             // Good pieces come first, then pieces of the same colour but another shape, up to
@@ -102,8 +102,8 @@ public class TableShapesGame : MainGameScript {
             if (i < goodCount) {
                 //Get Answer
                 //Set color
-                spawner.setCurrentChildIndex(int.Parse(askedSequence[2]));
-                spawner.SetShape(int.Parse(askedSequence[3]), true);
+                shape.setCurrentChildIndex(int.Parse(askedSequence[2]));
+                shape.SetShape(int.Parse(askedSequence[3]), true);
                 if (lastRandomSimilarShape == -1) {
                     lastRandomSimilarShape = int.Parse(askedSequence[3]);
                 }
@@ -120,8 +120,8 @@ public class TableShapesGame : MainGameScript {
                     similarShapes.randomRule.addBlock(lastRandomSimilarShape);
                 }
 
-                spawner.setCurrentChildIndex(int.Parse(askedSequence[2])); //color the same so children are the same
-                spawner.SetShape(similarShapes.getRandom() /*pass the sequence again for shape children*/);
+                shape.setCurrentChildIndex(int.Parse(askedSequence[2])); //color the same so children are the same
+                shape.SetShape(similarShapes.getRandom() /*pass the sequence again for shape children*/);
             }
             else {
                 if (!r.randomRule.hasNumbersLeft()) {
@@ -129,13 +129,13 @@ public class TableShapesGame : MainGameScript {
                     r.randomRule.addBlock(int.Parse(askedSequence[2]));
                 }
 
-                spawner.setCurrentChildIndex(r.getRandom());
-                spawner.SetShape();
+                shape.setCurrentChildIndex(r.getRandom());
+                shape.SetShape();
             }
 
-            spawnedShapes.Add(spawner);
+            spawnedShapes.Add(shape);
 
-            spawner.OnShapeClickEvent += Shape_OnShapeClickEvent;
+            shape.OnShapeClickEvent += Shape_OnShapeClickEvent;
         }
 
         // Shuffles both the points and the pieces, so the good pieces, made first, end up
